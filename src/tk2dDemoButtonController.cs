@@ -1,0 +1,25 @@
+using UnityEngine;
+
+[AddComponentMenu("2D Toolkit/Demo/tk2dDemoButtonController")]
+public class tk2dDemoButtonController : MonoBehaviour {
+	/// <summary>
+	/// Degrees per second about the up axis; positive turns left, negative right.
+	/// </summary>
+	float spinSpeed;
+	
+	void Update() {
+		transform.Rotate(Vector3.up, spinSpeed * Time.deltaTime);
+	}
+
+	void SpinLeft() {
+		spinSpeed = 4.0f;
+	}
+	
+	void SpinRight() {
+		spinSpeed = -4.0f;
+	}
+	
+	void StopSpinning() {
+		spinSpeed = 0.0f;
+	}
+}
