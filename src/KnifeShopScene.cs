@@ -29,7 +29,7 @@ public class KnifeShopScene : SceneCtrl {
         param.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () => {
             GameManager.Gold += 60;
             GameManager.instance.AdTimes++;
-            if (GameManager.instance.AdTimes == 0)
+            if (GameManager.instance.AdTimes == 1)
             {
                 GameManager.instance.DailyAd = System.DateTime.Today.ToString();
             }

@@ -133,7 +133,7 @@ public class ShopScene : MonoBehaviour
                 case "ad":
                     GameManager.Gold = GameManager.Gold + UnityEngine.Random.Range(60, 101);
                     GameManager.instance.AdTimes++;
-                    if (GameManager.instance.AdTimes == 0)
+                    if (GameManager.instance.AdTimes == 1)
                     {
                         GameManager.instance.DailyAd = DateTime.Today.ToString();
                     }
@@ -182,7 +182,7 @@ public class ShopScene : MonoBehaviour
                     GameManager.CanWatchAd = false;
                     GameManager.Gold = GameManager.Gold + UnityEngine.Random.Range(60, 101);
                     GameManager.instance.AdTimes++;
-                    if (GameManager.instance.AdTimes == 0)
+                    if (GameManager.instance.AdTimes == 1)
                     {
                         GameManager.instance.DailyAd = DateTime.Today.ToString();
                     }

@@ -16,6 +16,8 @@ public class SoundManager : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+		AS = gameObject.AddComponent<AudioSource>();
+		hitAS = gameObject.AddComponent<AudioSource>();
 		Init();
 	}
 	/// <summary>
@@ -44,8 +46,7 @@ public class SoundManager : MonoBehaviour
 		return Sounds[key] as AudioClip;
 	}
 	/// <summary>
-	/// Volume maps SoundValue 0..10 onto 0..1, e.g. 7 gives 0.7. AS and hitAS are never assigned in
-	/// this class, so they must be set before Play is called.
+	/// Volume maps SoundValue 0..10 onto 0..1, e.g. 7 gives 0.7.
 	/// </summary>
 	public static void Play(string key,float pitch=1)
 	{
