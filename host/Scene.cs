@@ -168,7 +168,7 @@ public class Scene
 
         var shop = Make<ShopScene>("Shop", t, false);
         shop.transform.localPosition = new Vector3(0, 13, 0);
-        shop.tipText = Label("Title", shop.transform, "Tomato shop", 0).gameObject;
+        shop.tipText = Label("Heading", shop.transform, "Tomato shop", 0).gameObject;
         shop.closeBtn = Button("Close", shop.transform, "Close");
         shop.buyTip = Make("BuyTip", shop.transform);
         shop.dailyBuyText = Label("DailyBuy", shop.transform, "");
@@ -186,13 +186,13 @@ public class Scene
 
         var redeem = Make<RedeemScene>("Redeem", t, false);
         redeem.transform.localPosition = new Vector3(0, 13, 0);
-        redeem.tipText = Label("Title", redeem.transform, "Enter a redeem code", 0).gameObject;
+        redeem.tipText = Label("Heading", redeem.transform, "Enter a redeem code", 0).gameObject;
         redeem.redeemNum = Make<InputField>("Code", redeem.transform);
         gameManager.redeemPanel = redeem.gameObject;
 
         var comment = Make<CommentScene>("Comment", t, false);
         comment.transform.localPosition = new Vector3(0, 13, 0);
-        comment.tipText = Label("Title", comment.transform, "Rate the game", 0);
+        comment.tipText = Label("Heading", comment.transform, "Rate the game", 0);
         gameManager.commentPanel = comment.gameObject;
         return gameManager;
     }
@@ -205,7 +205,7 @@ public class Scene
         title.redeemPanel = gameManager.redeemPanel;
         title.shopPanel = gameManager.shopPanel;
         foreach (var label in new[] { "Play", "Settings", "Knives", "Redeem", "Shop" })
-            Label(label, t, label);
+            Label(label + "Button", t, label);
         Show<Text>("BestStage", t, GameManager.DataType.RecordStage);
         Show<Text>("BestScore", t, GameManager.DataType.RecordScore);
         Show<Text>("Tomatoes", t, GameManager.DataType.Gold);

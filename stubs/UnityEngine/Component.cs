@@ -53,8 +53,8 @@ namespace UnityEngine
                 if (value == enabledValue)
                     return;
                 enabledValue = value;
-                if (this is MonoBehaviour mb && mb.awoken && gameObject.activeInHierarchy)
-                    mb.SendLifeCycle(value ? "OnEnable" : "OnDisable");
+                if (this is MonoBehaviour mb && mb.awoken)
+                    mb.SetLive(value && gameObject.activeInHierarchy);
             }
         }
 
@@ -63,8 +63,18 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        [NonSerialized] internal bool awoken, started;
+        [NonSerialized] internal bool awoken, started, live;
         [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+
+        // OnEnable when the script becomes live (enabled and active in the hierarchy), OnDisable
+        // when it stops being so; each is sent once per change.
+        internal void SetLive(bool value)
+        {
+            if (value == live)
+                return;
+            live = value;
+            SendLifeCycle(value ? "OnEnable" : "OnDisable");
+        }
 
         // Runs a life-cycle method if the script has one; an exception is logged, as Unity does.
         internal void SendLifeCycle(string name)

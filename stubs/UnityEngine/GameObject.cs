@@ -66,8 +66,7 @@ namespace UnityEngine
                         mb.awoken = true;
                         mb.SendLifeCycle("Awake");
                     }
-                    if (mb.enabled && activeInHierarchy)
-                        mb.SendLifeCycle("OnEnable");
+                    mb.SetLive(mb.enabled && activeInHierarchy);
                 }
             }
             foreach (var child in transform.children.ToArray())
@@ -83,8 +82,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && mb.awoken)
                 {
                     mb.StopAllCoroutines();
-                    if (mb.enabled)
-                        mb.SendLifeCycle("OnDisable");
+                    mb.SetLive(false);
                 }
             }
             foreach (var child in transform.children.ToArray())
@@ -114,8 +112,7 @@ namespace UnityEngine
             {
                 mb.awoken = true;
                 mb.SendLifeCycle("Awake");
-                if (mb.enabled && activeInHierarchy)
-                    mb.SendLifeCycle("OnEnable");
+                mb.SetLive(mb.enabled && activeInHierarchy);
             }
             return component;
         }
@@ -125,8 +122,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb && mb.awoken)
             {
                 mb.StopAllCoroutines();
-                if (mb.enabled && activeInHierarchy)
-                    mb.SendLifeCycle("OnDisable");
+                mb.SetLive(false);
                 mb.SendLifeCycle("OnDestroy");
             }
             c.destroyed = true;
