@@ -23,12 +23,12 @@ namespace UnityEngine
         public bool CompareTag(string tag) { return gameObjectValue.CompareTag(tag); }
         public void SendMessage(string methodName, object value = null) { gameObjectValue.SendMessage(methodName, value); }
 
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         // A method by name and parameter count on the type or its base classes, public or private.
         internal static MethodInfo FindMethod(Type type, string name, int parameters)
         {
-            string key = type.FullName + ":" + name + ":" + parameters;
+            var key = (type, name, parameters);
             if (!methods.TryGetValue(key, out var found))
             {
                 for (var t = type; t != null && found == null; t = t.BaseType)
