@@ -24,7 +24,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
 
         public bool activeSelf { get { return activeSelfValue; } internal set { activeSelfValue = value; } }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static Vector2 operator /(Vector2 v, float d) { return new Vector2(v.x / d, v.y / d); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-        public override string ToString() { return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ")"; }
     }
 
     public struct Vector3
@@ -51,7 +50,6 @@ namespace UnityEngine
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
         public override bool Equals(object other) { return other is Vector3 v && this == v; }
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
-        public override string ToString() { return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")"; }
     }
 
     public struct Quaternion
