@@ -46,7 +46,8 @@ public class Session
             {
                 case "send" when target != null && rest != null:
                     var method = rest.Split(' ', 2);
-                    target.SendMessage(method[0], method.Length > 1 ? method[1] : null);
+                    if (!target.SendMessage(method[0], method.Length > 1 ? method[1] : null))
+                        return "nothing on screen called '" + name + "' takes " + method[0];
                     break;
                 case "click" when target != null && target.GetComponent<Button>() != null:
                     target.GetComponent<Button>().onClick.Invoke();

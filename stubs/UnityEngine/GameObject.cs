@@ -191,15 +191,18 @@ namespace UnityEngine
             return all.Find(go => go.name == name && go.activeInHierarchy);
         }
 
-        // Calls the named method, public or private, on every component that has one.
-        public void SendMessage(string methodName, object value = null)
+        // Calls the named method, public or private, on every component that has one; with none,
+        // logs Unity's error. Unlike Unity's, it tells whether any component took the message.
+        public bool SendMessage(string methodName, object value = null)
         {
+            bool received = false;
             foreach (var c in components.ToArray())
             {
                 var method = Component.FindMethod(c.GetType(), methodName, value == null ? 0 : 1)
                     ?? Component.FindMethod(c.GetType(), methodName, value == null ? 1 : 0);
                 if (method == null)
                     continue;
+                received = true;
                 var args = method.GetParameters().Length == 0 ? null : new[] { value };
                 try
                 {
@@ -210,6 +213,9 @@ namespace UnityEngine
                     Debug.LogException(ex.InnerException);
                 }
             }
+            if (!received)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            return received;
         }
     }
 }
