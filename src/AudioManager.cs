@@ -10,8 +10,8 @@ public class AudioManager : MonoBehaviour
     public static AudioManager Instance;
     public AudioClip[] AudioCp;
     /// <summary>
-    /// Static lists outlive the instance; a new AudioManager keeps the sources that were added to
-    /// the previous object.
+    /// Static lists outlive the instance; a new AudioManager empties them in Awake, since the
+    /// sources added to the previous object went with it.
     /// </summary>
     static List<AudioSource> List_SoundAS = new List<AudioSource>();
     static List<AudioSource> List_MusicAS = new List<AudioSource>();
@@ -82,6 +82,8 @@ public class AudioManager : MonoBehaviour
         // Every static play method reads clips through Instance, so this must run before any
         // PlayMusic or PlaySound call.
         Instance = this;
+        List_SoundAS.Clear();
+        List_MusicAS.Clear();
         // Applies the saved master switch at startup, because AudioListener.volume is not
         // persisted between runs.
         if (Switch)

@@ -39,9 +39,9 @@ public class CommentScene : MonoBehaviour
     {
         TJSDKBase.Instance.RateGame(BelviNia.Rate.RateApp.Channel.oppo);
         PlayerPrefs.SetInt("comment",1);
-        // The reward coroutine runs on this object; if the panel is deactivated before the wait
-        // ends, Unity stops the coroutine and the reward is not granted.
-        StartCoroutine("GetReward");
+        // The reward coroutine runs on the game manager, which stays active while this panel
+        // closes and deactivates.
+        GameManager.instance.StartCoroutine(GetReward());
         OnCloseBtnClick();
     }
 

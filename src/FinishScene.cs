@@ -101,7 +101,7 @@ public class FinishScene : SceneCtrl {
    
     IEnumerator IE_OpenFinish() {
 		// Interstitial ads are shown on every second finish; the counter resets to 0 only when the
-		// ad reports it was shown, so a failed ad leaves it counting past 2.
+		// ad reports it was shown, so after a failed ad the next finish tries again.
 		GameManager.ShowAdTimes++;
         TopTran.SetLocalPositionY(6.4f);
         Bottom.SetLocalPositionY(-6.4f);
@@ -115,7 +115,7 @@ public class FinishScene : SceneCtrl {
         yield return new WaitForSeconds(0.2f);
         SceneManager.instance.CloseScene(SceneManager.SceneName.Game);
 
-		if (GameManager.ShowAdTimes == 2) {
+		if (GameManager.ShowAdTimes >= 2) {
 			TJAds.Param param = new TJAds.Param ();
 			param.cbi.Add (VELMENEX.DevKit.EventType.曝光, () => {
 				GameManager.ShowAdTimes = 0;
@@ -123,8 +123,11 @@ public class FinishScene : SceneCtrl {
 			TJAds.ShowNormal (param);
 		}
 
-		tjminiobj.SetActive(true);
-		tjminiobj.GetComponent<TjminiCon>().StartShow();
+		// The promotion destroys itself while ads are off, so a later finish finds it gone.
+		if (tjminiobj != null) {
+			tjminiobj.SetActive(true);
+			tjminiobj.GetComponent<TjminiCon>().StartShow();
+		}
 
 		// The rate prompt appears on every finish until the "comment" key has been stored by
 		// confirming.
@@ -150,12 +153,12 @@ public class FinishScene : SceneCtrl {
 		});
 		param.cbi.Add (VELMENEX.DevKit.EventType.没有广告, () => {
             GameManager.instance.ShowTip("暂无广告");
-            ChangeToFinish();
+            NoResurrect();
 		});
         param.cbi.Add(VELMENEX.DevKit.EventType.不发奖励, () =>
         {
             GameManager.instance.ShowTip("暂无广告");
-            ChangeToFinish();
+            NoResurrect();
         });
         TJAds.ShowReward (param);
     }

@@ -85,13 +85,13 @@ public class SoundManager : MonoBehaviour
 	}
 	/// <summary>
 	/// Music plays at 80% of the sound volume, e.g. SoundValue 5 gives 0.4; it is silenced when
-	/// sound is off or the value is 0.
+	/// sound or music is off or the value is 0.
 	/// </summary>
 	public static void CheckBGM()
 	{
 		if (BGMAS != null)
 		{
-			if (SoundState && SoundValue > 0)
+			if (SoundState && MusicState && SoundValue > 0)
 				BGMAS.volume = SoundValue / 10.0f * 0.8f;
 			else
 				BGMAS.volume = 0;

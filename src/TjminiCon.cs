@@ -96,7 +96,8 @@ public class TjminiCon : MonoBehaviour {
 			Debug.Log ("icon is not ready , please wait");
 			yield return new WaitForSeconds (0.1f);
 		}
-		if (TJMain.Instance.isIconReady() && TJCfg.adOpen)
+		// The icon may already be shown by the other start (OnEnable's delayed one or StartShow).
+		if (TJMain.Instance.isIconReady() && TJCfg.adOpen && !tjminiIcon.gameObject.activeSelf)
 		{
 			Debug.Log("满足互推要求");
 			tjminiIcon.gameObject.SetActive (true);

@@ -166,6 +166,8 @@ public class JobTests
         Assert.Contains("TipText: 暂无广告", screen);
         Assert.Contains("GameOver: 游戏结束", screen);
         Assert.False(GameCtrl.Bo_GameStart);
+        s.Wait(7);
+        Assert.Equal(1, GameManager.ShowAdTimes);
     }
 
     [Fact]
@@ -179,14 +181,22 @@ public class JobTests
         Assert.Contains("GameOver: 游戏结束", screen);
         Assert.Equal(1, GameManager.ShowAdTimes);
         Assert.DoesNotContain("showInsert", Log.ToString());
+        s.Wait(2.5f);
 
         screen = s.Execute("send Finish Restart");
         Assert.StartsWith("panels: Game, Comment\n", screen);
         Assert.Contains("Score: 0\n", screen);
+        AndroidJavaObject.AdsAvailable = false;
+        Lose(s);
+        s.Execute("send Finish NoResurrect");
+        Assert.DoesNotContain(".showInsert()", Log.ToString());
+        AndroidJavaObject.AdsAvailable = true;
+        s.Execute("send Finish Restart");
         Lose(s);
         s.Execute("send Finish NoResurrect");
         Assert.Contains(".showInsert()", Log.ToString());
         Assert.Equal(0, GameManager.ShowAdTimes);
+        Assert.DoesNotContain("Exception", Log.ToString());
         Assert.StartsWith("panels: Title, Comment\n", s.Execute("send Finish Home"));
     }
 
@@ -204,6 +214,7 @@ public class JobTests
         s.Execute("send KnifeShop WatchAdGetCoin");
         Assert.Equal("观看广告次数已达上限", Tip);
         Assert.Equal(300, GameManager.Gold);
+        Assert.Equal(DateTime.Today.ToString(), GameManager.instance.DailyAd);
 
         Assert.Contains("Price: 800", s.Execute("drag KnifeCollection 1"));
         s.Execute("send KnifeShop BuyKnife");
@@ -330,6 +341,15 @@ public class JobTests
         Assert.True(GameManager.instance.commentPanel == null);
         Restart(PlayerPrefs.FilePath);
         Assert.Equal(100, GameManager.Gold);
+
+        s = Fresh();
+        GameManager.instance.commentPanel.SetActive(true);
+        s.Execute("send Comment OnConfirmBtnClick");
+        s.Wait(600);
+        Assert.Equal(100, GameManager.Gold);
+        Assert.Equal("恭喜您完成评价，得到100番茄", Tip);
+        Restart(PlayerPrefs.FilePath);
+        Assert.Equal(100, GameManager.Gold);
     }
 
     [Fact]
@@ -451,6 +471,10 @@ public class JobTests
         var bgm = manager.GetComponents<AudioSource>().Last();
         Assert.True(bgm.loop);
         Assert.Equal(0.4f, bgm.volume, 3);
+        SoundManager.MusicState = false;
+        Assert.Equal(0f, bgm.volume);
+        SoundManager.MusicState = true;
+        Assert.Equal(0.4f, bgm.volume, 3);
         SoundManager.SoundState = false;
         Assert.Equal(0f, bgm.volume);
         Assert.Equal(0f, AudioListener.volume);
@@ -540,6 +564,7 @@ public class JobTests
         s.Execute("send Demo SpinRight");
         Assert.Equal(6f, demo.localEulerAngles.y, 1);
         s.Execute("send Demo StopSpinning");
+        AudioManager.PlaySound(4);
         s.Wait(1);
         Assert.Equal(6f, demo.localEulerAngles.y, 1);
 
@@ -549,6 +574,8 @@ public class JobTests
         Assert.NotSame(scene, Scene.Current);
         Assert.True(manager == null);
         Assert.Equal(0f, GameObject.Find("Demo").transform.localEulerAngles.y);
+        AudioManager.PlaySound(4);
+        Assert.True(AudioManager.Instance.GetComponent<AudioSource>().isPlaying);
     }
 
     [Fact]

@@ -1,10 +1,8 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
@@ -85,9 +83,6 @@ static class TestHost
         GameManager.ShowAdTimes = 0;
         GameManager.CanWatchAd = true;
         SceneManager.SceneList.Clear();
-        // A new process starts with empty audio pools; a scene load keeps the old object's sources.
-        foreach (var pool in new[] { "List_SoundAS", "List_MusicAS" })
-            ((IList)typeof(AudioManager).GetField(pool, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         // Tear the last test's scene down first, so its OnDisable logs stay out of this test's log.
         EngineLoop.SceneBuilder = null;
         EngineLoop.LoadLevel(0);
