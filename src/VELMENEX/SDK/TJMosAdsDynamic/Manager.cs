@@ -22,8 +22,7 @@ namespace VELMENEX.SDK.TJMosAdsDynamic
 
         public override void OnInit()
         {
-            var runtimePlatform = Application.platform;
-            switch (runtimePlatform)
+            switch (Application.platform)
             {
                 case RuntimePlatform.Android:
                     // initLoad runs before setCallBack and init, so any events raised during init

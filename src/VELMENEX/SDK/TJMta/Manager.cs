@@ -14,8 +14,7 @@ namespace VELMENEX.SDK.TJMta
 
         public override void OnInit()
         {
-            var runtimePlatform = Application.platform;
-            switch (runtimePlatform)
+            switch (Application.platform)
             {
                 case RuntimePlatform.Android:
                     jc = new AndroidJavaClass("com.tj.mta.Api");

@@ -23,8 +23,7 @@ namespace VELMENEX.SDK.TJOppoMobAd
 
         public override void OnInit()
         {
-            var runtimePlatform = Application.platform;
-            switch (runtimePlatform)
+            switch (Application.platform)
             {
                 case RuntimePlatform.Android:
                     jo = new AndroidJavaObject("com.oppo.ads.Main");

@@ -25,8 +25,7 @@ namespace VELMENEX.SDK.TJShenQiAd
 
         public override void OnInit()
         {
-            var runtimePlatform = Application.platform;
-            switch (runtimePlatform)
+            switch (Application.platform)
             {
                 case RuntimePlatform.Android:
                     jo = new AndroidJavaObject("com.meizu.ads.Main");
