@@ -16,7 +16,7 @@ public class CommentScene : MonoBehaviour
         gameObject.transform.DOKill();
         gameObject.transform.DOMove(new Vector3(0, 0, 0), 1f).SetEase(Ease.OutBounce).OnComplete(() =>
         {
-            tipText.GetComponent<Text>().DOColor(new Color(1f, 1f, 1f, 1f), 0.5f);
+            tipText.DOColor(new Color(1f, 1f, 1f, 1f), 0.5f);
         });
     }
 
@@ -25,7 +25,7 @@ public class CommentScene : MonoBehaviour
         gameObject.transform.DOKill();
         // Text fades out first, then the panel moves off to y = 13, then it deactivates;
         // deactivation waits for the move so the slide is visible.
-        tipText.GetComponent<Text>().DOColor(new Color(1f, 1f, 1f, 0f), 0.5f).OnComplete(() =>
+        tipText.DOColor(new Color(1f, 1f, 1f, 0f), 0.5f).OnComplete(() =>
         {
             gameObject.transform.DOMove(new Vector3(0, 13, 0), 1f).SetEase(Ease.InOutBack).OnComplete(() =>
             {

@@ -9,12 +9,12 @@ public class FitScreen : MonoBehaviour
     {
         // Design aspect is 720/1280 = 0.5625. A wider screen stretches x, a taller one stretches
         // y. For example, 1080x2340 (0.46) scales y by 720/1080*2340/1280 ≈ 1.22.
-        float _scale = (float)Width / (float)Height;
-        Vector3 _sacle = transform.localScale;
-        if ((float)Screen.width / (float)Screen.height > _scale)
-            _sacle.x *= (float)Height / (float)Screen.height * Screen.width / Width;
+        float _aspect = (float)Width / Height;
+        Vector3 _scale = transform.localScale;
+        if ((float)Screen.width / Screen.height > _aspect)
+            _scale.x *= (float)Height / Screen.height * Screen.width / Width;
         else
-            _sacle.y *= (float)Width / (float)Screen.width * Screen.height / Height;
-        transform.localScale = _sacle;
+            _scale.y *= (float)Width / Screen.width * Screen.height / Height;
+        transform.localScale = _scale;
     }
 }

@@ -20,8 +20,7 @@ public class GameLvData : ScriptableObject
         // Path is relative to a Resources folder with no extension; the result is null if the
         // asset is missing or of another type.
         string path = "ScriptableObjectData/DesignerData";
-        GameLvData data = Resources.Load(path, typeof(GameLvData)) as GameLvData;
-        return data;
+        return Resources.Load(path, typeof(GameLvData)) as GameLvData;
     }
 
     /// <summary>

@@ -22,7 +22,7 @@ public class GameScene : SceneCtrl {
         // Always colours five points; the array must hold at least five images. Points below
         // CurrentLv are orange, the rest blue.
         for (int i = 0; i < 5; i++) {
-            LvPointsArray[i].color = i < GameManager.CurrentLv ? (Color)new Color32(252, 172, 0, 255) : (Color)new Color32(122, 181, 221, 255);
+            LvPointsArray[i].color = i < GameManager.CurrentLv ? new Color32(252, 172, 0, 255) : new Color32(122, 181, 221, 255);
         }
     }
     #endregion

@@ -82,8 +82,7 @@ public class Knife : MonoBehaviour
 		}
 		else
 		{
-			AudioClip a = SoundManager.Load($"Boss/{GameCtrl.BossID}-{num}.wav");
-			AudioManager.PlaySound(a);
+			AudioManager.PlaySound(SoundManager.Load($"Boss/{GameCtrl.BossID}-{num}.wav"));
 		}
 		if (GameCtrl.Bo_Boss)
 		{

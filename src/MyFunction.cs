@@ -70,8 +70,6 @@ public class MyFunction
         sw.Start();
         action();
         sw.Stop();
-        System.TimeSpan ts2 = sw.Elapsed;
-        double TestCaluTime = ts2.TotalMilliseconds;
-        UnityEngine.Debug.Log(TestCaluTime);
+        UnityEngine.Debug.Log(sw.Elapsed.TotalMilliseconds);
     }
 }
