@@ -14,9 +14,9 @@ public class CommentScene : MonoBehaviour
         // Kills any running close tween so a reopen mid-close does not end by deactivating the
         // panel.
         gameObject.transform.DOKill();
-        gameObject.transform.DOMove(new Vector3(0, 0, 0), 1f).SetEase(Ease.OutBounce).OnComplete(() =>
+        gameObject.transform.DOMove(Vector3.zero, 1f).SetEase(Ease.OutBounce).OnComplete(() =>
         {
-            tipText.DOColor(new Color(1f, 1f, 1f, 1f), 0.5f);
+            tipText.DOColor(Color.white, 0.5f);
         });
     }
 

@@ -43,10 +43,10 @@ public class ShopScene : MonoBehaviour
 
         transform.DOKill();    
 
-        transform.DOMove(new Vector3(0, 0, 0), 1).SetEase(Ease.OutBounce).
+        transform.DOMove(Vector3.zero, 1).SetEase(Ease.OutBounce).
             OnComplete(() =>
             {
-                tipText.GetComponent<Text>().DOColor(new Color(1, 1, 1, 1), 0.5f);
+                tipText.GetComponent<Text>().DOColor(Color.white, 0.5f);
             }).
             OnStart(() =>
             {
