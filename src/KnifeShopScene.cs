@@ -16,7 +16,7 @@ public class KnifeShopScene : SceneCtrl {
 
     public static int _currentpage;
     public GameObject watchAdBtn;
-    private KnifeInfo pk;
+    private KnifeInfo knifeInfo;
     #region 广告
     public void WatchAdGetCoin()
     {
@@ -70,7 +70,7 @@ public class KnifeShopScene : SceneCtrl {
     void Awake() {
         Instance = this;
         CheckPage();
-        pk = Resources.Load("ScriptableObjectData/KnifeInfo", typeof(KnifeInfo)) as KnifeInfo;
+        knifeInfo = Resources.Load("ScriptableObjectData/KnifeInfo", typeof(KnifeInfo)) as KnifeInfo;
     }
 
     void OnEnable() {
@@ -148,7 +148,7 @@ public class KnifeShopScene : SceneCtrl {
             // A stored "Knife" + page key marks the knife as owned; owned knives hide the buy
             // button and become the selected knife.
             Btn_BuyKnife.SetActive(!PlayerPrefs.HasKey("Knife" + CurrentPage));
-            Btn_BuyKnife.transform.GetChild(2).gameObject.GetComponent<Text>().text = pk.list[CurrentPage].price.ToString();
+            Btn_BuyKnife.transform.GetChild(2).gameObject.GetComponent<Text>().text = knifeInfo.list[CurrentPage].price.ToString();
 
             if (PlayerPrefs.HasKey("Knife" + CurrentPage))
                 GameManager.KnifeID = CurrentPage;
@@ -163,12 +163,12 @@ public class KnifeShopScene : SceneCtrl {
     public void BuyKnife() {
         Debug.Log("KnifeID"+CurrentPage);
         // Price is checked before deducting, so Gold never goes below zero here.
-        if (GameManager.Gold < pk.list[CurrentPage].price) {
+        if (GameManager.Gold < knifeInfo.list[CurrentPage].price) {
             GameManager.instance.ShowTip("需要更多番茄");
             return;
         }
 
-        GameManager.Gold -= pk.list[CurrentPage].price;
+        GameManager.Gold -= knifeInfo.list[CurrentPage].price;
         // Only the presence of the key matters for ownership; the stored value 0 is not read.
         PlayerPrefs.SetInt("Knife" + CurrentPage, 0);
         GameManager.KnifeID = CurrentPage;
