@@ -109,7 +109,7 @@ public class AudioManager : MonoBehaviour
             }
         }
 
-        // Music always loops and never stops in the shown code, so each extra call keeps one more
+        // Music always loops and never stops here, so each extra call keeps one more
         // source busy.
         List_MusicAS.Add(Instance.gameObject.AddComponent<AudioSource>());
         List_MusicAS[List_MusicAS.Count - 1].playOnAwake = false;

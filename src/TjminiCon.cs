@@ -49,7 +49,7 @@ public class TjminiCon : MonoBehaviour {
 		yield return new WaitForSeconds (2.5f);
 		if (TJCfg.adOpen){
 			Debug.Log ("ad is on , ready to show push");
-			StartCoroutine("ChanckStateIcon");;
+			StartCoroutine("ChanckStateIcon");
 		}else if (!TJCfg.adOpen){
 			Debug.Log ("Destroy Push Iccon");
 			Destroy (gameObject);

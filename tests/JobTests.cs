@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestHost;
 
-/// <summary>One test a job of PLAN's list, played through the host as a player would.</summary>
+/// <summary>One test a job of the game, played through the host as a player would.</summary>
 public class JobTests
 {
     static string Tip => GameManager.instance.tipText.text;
